@@ -78,7 +78,8 @@ public static class Program
                 if(field.FieldType == typeof(GameObject)){
                     field.SetValue(script, Named(field.Name));
                 }else if(typeof(Component).IsAssignableFrom(field.FieldType)){
-                    field.SetValue(script, Named(field.Name).GetComponent(field.FieldType) ?? Named(field.Name).AddComponent(field.FieldType));
+                    GameObject obj = Named(field.Name);
+                    field.SetValue(script, obj.GetComponent(field.FieldType) ?? obj.AddComponent(field.FieldType));
                 }else if(field.FieldType == typeof(AudioClip)){
                     field.SetValue(script, Clip(field.Name));
                 }
