@@ -101,10 +101,14 @@ public class GameController : MonoBehaviour
     //tạo loading trước khi vào level khác
     private LoadingScreen loadingScreen;
 
+    void Awake()
+    {
+        instance = this;
+    }
+
     //mỗi lần vào 1 lvel thì update chỉ số level
     void Start()
     {
-        instance = this;
         blood = 3;
 
         player = FindObjectOfType<PlayerController>();//tìm đến đối tượng khác

@@ -58,9 +58,13 @@ public class GameDataController : MonoBehaviour
     private int coinAchievement;
     private int enemyKilled;
 
-    void Start()
+    void Awake()
     {
         instance = this;
+    }
+
+    void Start()
+    {
         bullet = PlayerPrefs.GetInt("Bullet", 0);
         coin = PlayerPrefs.GetInt("Coin", 0);
         coinAchievement = PlayerPrefs.GetInt("CoinAchievement", 0);//lưu coin để unlock

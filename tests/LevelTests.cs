@@ -20,6 +20,13 @@ public class LevelTests : Session
     }
 
     [Fact]
+    public void InstancesAreTheScenesObjectsBeforeTheirStart(){
+        GameObject scene = new GameObject("scene");
+        Assert.Same(scene.AddComponent<GameController>(), GameController.Instance);
+        Assert.Same(scene.AddComponent<GameDataController>(), GameDataController.Instance);
+    }
+
+    [Fact]
     public void LevelNameIsWorldAndLevelOrBoss(){
         PlayerPrefs.SetInt("CurrentLevel", 3);
         Start();
