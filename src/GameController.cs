@@ -369,7 +369,7 @@ public class GameController : MonoBehaviour
         }
         AudioController.Instance.WinGame();
         GameDataController.Instance.SaveStar(currentLevel);
-        PlayerPrefs.SetInt("Level" + (currentLevel + 1), 1);
+        PlayerPrefs.SetInt("Level" + (currentLevel < 0 ? 1 - currentLevel * 15 : currentLevel + 1), 1);
         winGameMenu.SetActive(true);
         LeaderboardController.Instance.submitLevel(currentLevel);
 
@@ -403,9 +403,10 @@ public class GameController : MonoBehaviour
         AdmobController.Instance.ShowInterstitial();
         buttonsWin.SetActive(false);
         winGameMenu.SetActive(false);
-        PlayerPrefs.SetInt("CurrentLevel", currentLevel + 1);
-        if(currentLevel % 15 != 0){
-            loadingScreen.LoadLevel("level" + (currentLevel + 1));
+        int nextLevel = currentLevel < 0 ? 1 - currentLevel * 15 : currentLevel + 1;
+        PlayerPrefs.SetInt("CurrentLevel", nextLevel);
+        if(currentLevel < 0 || currentLevel % 15 != 0){
+            loadingScreen.LoadLevel("level" + nextLevel);
         }else{
             loadingScreen.LoadLevel("LevelBoss" + currentLevel/15);
             PlayerPrefs.SetInt("CurrentLevel", -(currentLevel/15));

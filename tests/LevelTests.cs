@@ -189,6 +189,8 @@ public class LevelTests : Session
         Assert.Contains("scene loaded: LevelBoss1", Play("GameController NextLevel"));
         Assert.Equal(-1, PlayerPrefs.GetInt("CurrentLevel"));
         Assert.Equal(3, PlayerPrefs.GetInt("Bullet"));
+        Assert.Contains("scene loaded: level16", Play("GameController WinGame", "GameController NextLevel"));
+        Assert.Equal(16, PlayerPrefs.GetInt("CurrentLevel"));
         string shown = Play("GameController BackToMap");
         Assert.Contains("InterstitialAd shown: ADMOB_ID_INTERSTITIAL", shown);
         Assert.Contains("musicSource plays music13", shown);
