@@ -106,11 +106,11 @@ public class GameDataController : MonoBehaviour
         coin += coinAdd;
         coinAchievement += coinAdd;
 
-        if(coinAchievement >= 100 && coinAchievement <= 500 && PlayerPrefs.GetInt("achievement_100_coins_collected") != 1)
+        if(coinAchievement >= 100 && PlayerPrefs.GetInt("achievement_100_coins_collected") != 1)
         {
             LeaderboardController.Instance.UnlockAchievement(AchievementID.achievement_100_coins_collected);
             PlayerPrefs.SetInt("achievement_100_coins_collected", 1);
-        }else if(coinAchievement >= 1000 &&  coinAchievement <= 1500 && PlayerPrefs.GetInt("achievement_1000_coins_collected") != 1){
+        }else if(coinAchievement >= 1000 && PlayerPrefs.GetInt("achievement_1000_coins_collected") != 1){
             LeaderboardController.Instance.UnlockAchievement(AchievementID.achievement_1000_coins_collected);
             PlayerPrefs.SetInt("achievement_1000_coins_collected", 1);
         }
