@@ -494,12 +494,12 @@ public class GameController : MonoBehaviour
     IEnumerator ScaleObject(GameObject obj){
         Vector3 originScale = obj.transform.localScale;
         for(int i = 0 ; i < 5; i++){
-            yield return new WaitForSeconds(0.0001f);
+            yield return new WaitForSecondsRealtime(0.0001f);
             obj.transform.localScale = originScale + new Vector3(0.1f, 0.1f, 0.1f);
             originScale = obj.transform.localScale;
         }
         for(int i = 0 ; i < 5; i++){
-            yield return new WaitForSeconds(0.0001f);
+            yield return new WaitForSecondsRealtime(0.0001f);
             obj.transform.localScale = originScale + new Vector3(-0.1f, -0.1f, -0.1f);
             originScale = obj.transform.localScale;
         }

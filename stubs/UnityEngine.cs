@@ -22,7 +22,7 @@ namespace UnityEngine
         internal static List<Routine> routines = new List<Routine>();
         internal static string nextScene;
 
-        private static double time;
+        private static double time, realtime;
         private static bool loading;
 
         //lets that much game time pass, in frames of 20 ms, at least one frame
@@ -46,12 +46,13 @@ namespace UnityEngine
                 loading = false;
             }
             time += delta * Time.timeScale;
+            realtime += delta;
             foreach(MonoBehaviour m in starting.ToArray()){
                 starting.Remove(m);
                 Call(m, "Start");
             }
             foreach(Routine r in routines.ToArray()){
-                if(routines.Contains(r) && time >= r.due - 1e-6){
+                if(routines.Contains(r) && (r.real ? realtime : time) >= r.due - 1e-6){
                     Resume(r);
                 }
             }
@@ -84,7 +85,8 @@ namespace UnityEngine
                 return;
             }
             WaitForSeconds wait = r.routine.Current as WaitForSeconds;
-            r.due = time + (wait == null ? 0 : wait.seconds);
+            r.real = wait is WaitForSecondsRealtime;
+            r.due = (r.real ? realtime : time) + (wait == null ? 0 : wait.seconds);
         }
     }
 
@@ -92,6 +94,7 @@ namespace UnityEngine
     {
         public IEnumerator routine;
         public double due;
+        public bool real;
     }
 
     public struct Vector2
@@ -325,6 +328,13 @@ namespace UnityEngine
 
         public WaitForSeconds(float seconds){
             this.seconds = seconds;
+        }
+    }
+
+    //waits in time that Time.timeScale does not slow
+    public class WaitForSecondsRealtime : WaitForSeconds
+    {
+        public WaitForSecondsRealtime(float seconds) : base(seconds){
         }
     }
 
