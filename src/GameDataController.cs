@@ -139,15 +139,15 @@ public class GameDataController : MonoBehaviour
     }
 
     public void SaveStar(int currentLevel){
-        int starList = PlayerPrefs.GetInt("StarLevel" + currentLevel, 0); //sao lưu tại chỗ
+        int savedStars = PlayerPrefs.GetInt("StarLevel" + currentLevel, 0); //sao lưu tại chỗ
         world = PlayerPrefs.GetInt("World", 1);
         totalStars = PlayerPrefs.GetInt("TotalStars" + world, 0);
         int acheivementStar = PlayerPrefs.GetInt("StarsAchievement", 0);
 
-        if(starsInLevel > starList){
+        if(starsInLevel > savedStars){
             PlayerPrefs.SetInt("StarLevel" + currentLevel, starsInLevel);
-            totalStars += (starsInLevel - starList);
-            acheivementStar += (starsInLevel - starList);
+            totalStars += (starsInLevel - savedStars);
+            acheivementStar += (starsInLevel - savedStars);
             PlayerPrefs.SetInt("TotalStars" + world, totalStars );
             PlayerPrefs.SetInt("StarsAchievement", acheivementStar);
 
